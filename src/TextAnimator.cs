@@ -1,0 +1,135 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Types a dialogue string word by word. Pages are worked out ahead of time by how many characters
+/// the Text box can show.
+/// </summary>
+public class TextAnimator
+{
+
+	private float divisor;
+	private float time;
+	private float timesnap;
+	private Text t;
+	private bool haltedAnimation=false;
+	private string y;
+	private string[] collection;
+	private int length;
+	private int position = 0;
+	private int page = 0;
+	private int[] bookmarks;
+	private Interactable origin;
+	private int maxChar;
+	private int[] chibbles;
+
+	public TextAnimator(string x,int CPS,Text t,Interactable a,string name,Text Namespace)
+	{
+		origin = a;
+		this.y = x;
+		this.t = t;
+		breakText ();
+		Namespace.text = name;
+		SetCPS (CPS);
+		time = Time.time;
+		timesnap = Time.time;
+	}
+
+	private void SetCPS(int CPS)
+	{
+		this.divisor = 1.0f / CPS;	
+	}
+
+	private void findMaxChar()
+	{
+		t.text = this.y;
+		maxChar = t.cachedTextGenerator.characterCountVisible;
+
+		do 
+		{
+		
+		} while(maxChar <y.Length);
+	}
+
+	/// <summary>
+	/// Every word but the last gets a trailing space. Each time the running text overflows the box,
+	/// the word index is bookmarked as a page end.
+	/// </summary>
+	private void breakText()
+	{
+		this.collection = this.y.Split (' ');
+		this.length = collection.Length-1;
+		this.y = string.Empty;
+		bookmarks = new int[collection.Length];
+		chibbles = new int[collection.Length];
+
+		for (int i = 0; i <length; i++) 
+		{
+			string temp= collection[i];
+			collection [i] = temp + " ";
+			y += collection[i];
+			t.text = y;
+			chibbles [i] = y.Length;
+			// The canvas is forced to rebuild so characterCountVisible reflects the text just
+			// assigned.
+			Canvas.ForceUpdateCanvases ();
+			if (y.Length > t.cachedTextGenerator.characterCountVisible)
+			{
+				y = string.Empty;//blank the string
+				bookmarks [page] = i;
+				page += 1;
+			}
+			t.text = string.Empty;
+		}
+		//last but not least the bookmark for the last page.
+	bookmarks [page] = length+1;
+		page = 0;
+		this.y = string.Empty;
+	}
+
+	public void Animate()
+	{
+		time = Time.time - timesnap;
+		// The rate is read again on every call, so a speed change in the options takes effect
+		// mid-sentence.
+		SetCPS (ActionDisplay._AD.getCPS());
+		if (!haltedAnimation) 
+		{
+			if (time > divisor && position <= this.length &&bookmarks[page] >position ) 
+			{
+				y = y + collection[position] ;
+				t.text = y;
+				this.position++;
+				timesnap = Time.time;
+			}
+			else if(time > divisor && position <= this.length &&bookmarks[page] <= position)
+			{
+				haltedAnimation=true;
+				this.origin.nextPage();
+			}
+			else if(position>this.length)
+			{
+				this.haltedAnimation=true;
+				this.origin.nextSay();
+			}
+		}
+
+
+	}
+
+	/// <summary>
+	/// Moves to the next bookmark and clears the shown text. position is kept, so typing resumes at
+	/// the next word.
+	/// </summary>
+	public void nextPage()
+	{
+		time = Time.time;
+		timesnap = Time.time;
+
+		this.page += 1;
+		y = string.Empty;
+		this.haltedAnimation = false;
+
+	}
+}
