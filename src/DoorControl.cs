@@ -43,7 +43,7 @@ public class DoorControl : MonoBehaviour {
 				SaveAndLoad.saveKey(key, 1);
 				break;
 			case 2:
-				key = remoteExecutionCode + "IO";
+				key = remoteExecutionCode + doorCode;
 				SaveAndLoad.saveKey(key, 1);
 				break;
 			case 3:
@@ -56,6 +56,7 @@ public class DoorControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		sr = GetComponent<SpriteRenderer>();
+		doorIsOpen = doorStartsOpen;
 
 		// With no save dictionary the inspector state is kept; any other stored value leaves
 		// doorIsOpen unchanged too.
@@ -115,7 +116,7 @@ public class DoorControl : MonoBehaviour {
 	{
 		sa = new SpriteAnimation (sr, fps, frames);
 		// Stops on the last frame; FixedUpdate then drops the animation once it reports paused.
-		sa.StopOnFrame (frames.Length);
+		sa.StopOnFrame (frames.Length - 1);
 
 		doorOpening = true;
 	}

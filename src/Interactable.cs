@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Interactable : MonoBehaviour {
 
-    private const string p_doorIsOpen = "IO";
+    private const string p_doorIsOpen = "DR";
     private const string codeStartEnabled = "SE";
     private const string codeFirstSpeech = "FS";
 

@@ -64,10 +64,10 @@ public class TextAnimator
 		bookmarks = new int[collection.Length];
 		chibbles = new int[collection.Length];
 
-		for (int i = 0; i <length; i++) 
+		for (int i = 0; i <= length; i++) 
 		{
 			string temp= collection[i];
-			collection [i] = temp + " ";
+			collection [i] = i < length ? temp + " " : temp;
 			y += collection[i];
 			t.text = y;
 			chibbles [i] = y.Length;
@@ -76,7 +76,7 @@ public class TextAnimator
 			Canvas.ForceUpdateCanvases ();
 			if (y.Length > t.cachedTextGenerator.characterCountVisible)
 			{
-				y = string.Empty;//blank the string
+				y = collection[i];//the overflowing word opens the next page
 				bookmarks [page] = i;
 				page += 1;
 			}
