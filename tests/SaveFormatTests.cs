@@ -35,6 +35,18 @@ public class SaveFormatTests
 		Assert.Null(reader.getImage(1));
 	}
 
+	[Fact]
+	public void SlotRulesForUnknownSlotsMissingKeysAndEmptyHeaders()
+	{
+		SaveAndLoad slots = FreshSlots();
+		slots.setCurrentSlot(3);
+		slots.setCurrentSlot(7);
+		slots.SaveGame(Vector3.zero, 1, new Texture2D(410, 90), "");
+		Assert.True(File.Exists(Application.persistentDataPath + "/SaveSlot3.dat"));
+		Assert.Equal(-1, SaveAndLoad.fetchKey("missing"));
+		Assert.Equal("", slots.getHeader(1));
+	}
+
 	[Serializable]
 	public class Foreign : ISerializable
 	{
