@@ -156,10 +156,10 @@ public static class Host
 			cam.AddComponent<Camera>().backgroundColor = new Color(0.2f, 0.5f, 0.3f, 1);
 			cam.AddComponent<SmoothCamera2D>();
 			Engine.Set(tracker, name, cam);
+			if (name != "cam1") continue;
+			cam.tag = "MainCamera";
+			cam.AddComponent<MainCamPref>();
 		}
-		GameObject main = root.GetComponentsInChildren<Camera>()[0].gameObject;
-		main.tag = "MainCamera";
-		main.AddComponent<MainCamPref>();
 		ActionDisplay display = root.AddComponent<ActionDisplay>();
 		Engine.Set(display, "PlayerName", "Hero");
 		Engine.Set(display, "charactersPerSecond", 20);

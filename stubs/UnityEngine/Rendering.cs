@@ -74,14 +74,11 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			if (rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
 				throw new ArgumentException("Sprite.Create: the rect lies outside the texture");
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite();
 		}
 	}
 
