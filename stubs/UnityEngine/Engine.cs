@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using UnityEngine.Events;
 
@@ -326,8 +325,8 @@ namespace UnityEngine
 			/// </summary>
 			internal static void Step(float dt)
 			{
-				foreach (Rigidbody2D body in Live().SelectMany(g => g.components).OfType<Rigidbody2D>().ToArray()) body.Step(dt);
-				BoxCollider2D[] boxes = Live().SelectMany(g => g.components).OfType<BoxCollider2D>().Where(b => b.enabled).ToArray();
+				foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) body.Step(dt);
+				BoxCollider2D[] boxes = Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.enabled).ToArray();
 				HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 				for (int i = 0; i < boxes.Length; i++)
 					for (int j = i + 1; j < boxes.Length; j++)
