@@ -1,13 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// First instance registers and hides itself so the options menu starts closed.
+/// First instance registers and hides itself so the options menu starts closed. It hides in Start,
+/// after every Awake, so PlayerMovement's Awake still finds the menu by its tag.
 /// </summary>
 public class OptionsOveride : MonoBehaviour {
 
 	public static OptionsOveride _ov;
 
-	void Awake()
+	void Start()
 	{
 		if (_ov == null) {
 			_ov = this;

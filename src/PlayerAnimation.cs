@@ -77,6 +77,7 @@ public class PlayerAnimation : MonoBehaviour {
 				anim.SetBool ("Sidle", false);
 				anim.SetBool ("Widle", false);
 				anim.SetBool ("Ego", true);
+				anim.SetBool ("Wgo", false);
 			} 
 			else if (h == -1)//left
 			{
@@ -85,6 +86,7 @@ public class PlayerAnimation : MonoBehaviour {
 				anim.SetBool ("Sidle", false);
 				anim.SetBool ("Widle", true);
 				anim.SetBool ("Wgo", true);
+				anim.SetBool ("Ego", false);
 			} else {
 			
 				anim.SetBool ("Ego", false);
@@ -98,12 +100,14 @@ public class PlayerAnimation : MonoBehaviour {
 				anim.SetBool ("Sidle", false);
 				anim.SetBool ("Widle", false);
 				anim.SetBool ("Ngo", true);
+				anim.SetBool ("Sgo", false);
 			} else if (v == -1) {//down
 				anim.SetBool ("Nidle", false);
 				anim.SetBool ("Eidle", false);
 				anim.SetBool ("Sidle", true);
 				anim.SetBool ("Widle", false);
 				anim.SetBool ("Sgo", true);
+				anim.SetBool ("Ngo", false);
 			} else {
 				anim.SetBool ("Ngo", false);
 				anim.SetBool ("Sgo", false);

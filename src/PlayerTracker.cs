@@ -55,5 +55,6 @@ public class PlayerTracker : MonoBehaviour {
 
         RenderTexture.active = null;
         _c.targetTexture = null;
+        Destroy(rt);
     }
 }

@@ -178,9 +178,11 @@ public class SaveAndLoad
 		{
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveFileBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + currentSlot, FileMode.Open);
-			SaveFile save = (SaveFile)bf.Deserialize (file);
-			file.Close ();
+			SaveFile save;
+			using (FileStream file = File.Open (Application.persistentDataPath + currentSlot, FileMode.Open))
+			{
+				save = (SaveFile)bf.Deserialize (file);
+			}
 
 			gameData = save.savedGameData;
 			coords = new Vector3 (save.x, save.y, save.z);
@@ -212,9 +214,11 @@ public class SaveAndLoad
 		{
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveFileBinder ();
-			FileStream file = File.Open (slot, FileMode.Open);
-			SaveFile save = (SaveFile)bf.Deserialize (file);
-			file.Close ();	
+			SaveFile save;
+			using (FileStream file = File.Open (slot, FileMode.Open))
+			{
+				save = (SaveFile)bf.Deserialize (file);
+			}
 
 			// The 2x2 size is a placeholder. LoadImage resizes the texture to the size of the
 			// stored PNG.
@@ -242,11 +246,10 @@ public class SaveAndLoad
 	private void SaveGameData()
 	{
 		 BinaryFormatter bf = new BinaryFormatter ();
-		 FileStream file = File.Create (Application.persistentDataPath + currentSlot);
 		 SaveFile save = new SaveFile ();
 
 		 // The screenshot must already be set, because EncodeToPNG is called on it. A null shot
-		 // fails after the file has already been created.
+		 // fails before the slot file is opened, so the slot keeps its last save.
 		 byte[] _bytes = currentshot.EncodeToPNG();
 
 		string date;
@@ -267,8 +270,10 @@ public class SaveAndLoad
 		save.img = _bytes;
 		save.header = text;
 
-		bf.Serialize (file, save);
-		file.Close ();
+		using (FileStream file = File.Create (Application.persistentDataPath + currentSlot))
+		{
+			bf.Serialize (file, save);
+		}
 	}
 
 	/// <summary>

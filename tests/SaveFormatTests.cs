@@ -27,6 +27,7 @@ public class SaveFormatTests
 		SaveAndLoad slots = FreshSlots();
 		slots.setCurrentSlot(2);
 		slots.SaveGame(new Vector3(1, 2, 0), 1, new Texture2D(410, 90), "Sidle");
+		Assert.Throws<NullReferenceException>(() => slots.SaveGame(Vector3.zero, 1, null, "Sidle"));
 
 		SaveAndLoad reader = new SaveAndLoad();
 		reader.LoadGameData();
