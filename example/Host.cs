@@ -77,7 +77,7 @@ public static class Host
 		if (PlayerTracker._pt != null)
 		{
 			Vector3 p = PlayerTracker._pt.transform.position;
-			string facing = PlayerAnimation._animatator != null ? PlayerAnimation._animatator.getDirectionBool() : "";
+			string facing = PlayerAnimation._animator != null ? PlayerAnimation._animator.getDirectionBool() : "";
 			s.AppendFormat(CultureInfo.InvariantCulture, "player {0:F2} {1:F2} facing {2}\n", p.x, p.y, facing);
 		}
 		foreach (SpriteRenderer r in Object.FindObjectsOfType<SpriteRenderer>()) s.Append(r.name + ": " + (r.sprite != null ? r.sprite.name : "") + "\n");

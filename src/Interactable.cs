@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Interactable : MonoBehaviour {
 
-    private const string p_doorIsOpen = "DR";
+    private const string codeDoorOpen = "DR";
     private const string codeStartEnabled = "SE";
     private const string codeFirstSpeech = "FS";
 
@@ -89,7 +89,7 @@ public class Interactable : MonoBehaviour {
 			SaveAndLoad.saveKey(key, 1);
 			break;
 		case 2:
-			key = remoteCodeName + p_doorIsOpen;
+			key = remoteCodeName + codeDoorOpen;
 			SaveAndLoad.saveKey(key, 1);
 			break;
 		case 3:

@@ -3,16 +3,16 @@ using UnityEngine;
 public class PlayerAnimation : MonoBehaviour {
 
 	public Animator anim;
-	public static PlayerAnimation _animatator;
+	public static PlayerAnimation _animator;
 	private bool interacting = false;
 
 	// Use this for initialization
 	void Start () {
 		
 		anim = GetComponent<Animator> ();
-		if (_animatator == null) 
+		if (_animator == null) 
 		{
-			_animatator = this;
+			_animator = this;
 		}
 	}
 	

@@ -30,7 +30,7 @@ public class PlayerTracker : MonoBehaviour {
 				SaveAndLoad.coords.z = -8.2f;
 				CameraTracker._CT.transform.position = SaveAndLoad.coords;
 
-				PlayerAnimation._animatator.setDirectionBool(SaveAndLoad.direction);
+				PlayerAnimation._animator.setDirectionBool(SaveAndLoad.direction);
 			}
 		}
 	}

@@ -46,7 +46,7 @@ public class SLControl : MonoBehaviour {
 	{
 		Texture2D screenshot = PlayerTracker.screenshot;
 		Vector3 coords = PlayerTracker._pt.gameObject.transform.position;
-		string direction = PlayerAnimation._animatator.getDirectionBool ();
+		string direction = PlayerAnimation._animator.getDirectionBool ();
 
 		_SaveandLoad.SaveGame (coords, Application.loadedLevel, screenshot, direction);
 	}

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class SpriteAnimation 
 {	
-	private UnityEngine.UI.Image sr;
-	private SpriteRenderer sr2;
+	private UnityEngine.UI.Image image;
+	private SpriteRenderer spriteRenderer;
 	private int currentFrame;
 	private int totalFrames;
 	private int fps;
@@ -20,11 +20,11 @@ public class SpriteAnimation
 	/*
 	 * Used for UI images but set output and take in UI.image to the constructor
 	 */
-	public SpriteAnimation(UnityEngine.UI.Image sr,int framesPerSecond,Sprite[] frames)
+	public SpriteAnimation(UnityEngine.UI.Image image,int framesPerSecond,Sprite[] frames)
 	{
 		SetFPS (framesPerSecond);
 		this.frames = frames;
-		this.sr = sr;
+		this.image = image;
 		currentFrame = 0;
 		totalFrames = frames.Length;
 		time = Time.time;
@@ -38,7 +38,7 @@ public class SpriteAnimation
 	{
 		SetFPS (framesPerSecond);
 		this.frames = frames;
-		this.sr2 = sr;
+		this.spriteRenderer = sr;
 		currentFrame = 0;
 		totalFrames = frames.Length;
 		time = Time.time;
@@ -82,13 +82,13 @@ public class SpriteAnimation
 			// skipping frames.
 			if (time > divisor) 
 			{
-				if (sr) 
+				if (image) 
 				{
-					sr.sprite = frames [currentFrame];
+					image.sprite = frames [currentFrame];
 				}
-				if (sr2) 
+				if (spriteRenderer) 
 				{
-					sr2.sprite = frames [currentFrame];
+					spriteRenderer.sprite = frames [currentFrame];
 				}
 				currentFrame++;
 

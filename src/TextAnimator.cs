@@ -14,23 +14,23 @@ public class TextAnimator
 	private float timesnap;
 	private Text t;
 	private bool haltedAnimation=false;
-	private string y;
+	private string text;
 	private string[] collection;
-	private int length;
+	private int lastWord;
 	private int position = 0;
 	private int page = 0;
 	private int[] bookmarks;
 	private Interactable origin;
 	private int maxChar;
-	private int[] chibbles;
+	private int[] wordEnds;
 
-	public TextAnimator(string x,int CPS,Text t,Interactable a,string name,Text Namespace)
+	public TextAnimator(string text,int CPS,Text t,Interactable a,string name,Text nameField)
 	{
 		origin = a;
-		this.y = x;
+		this.text = text;
 		this.t = t;
 		breakText ();
-		Namespace.text = name;
+		nameField.text = name;
 		SetCPS (CPS);
 		time = Time.time;
 		timesnap = Time.time;
@@ -43,13 +43,13 @@ public class TextAnimator
 
 	private void findMaxChar()
 	{
-		t.text = this.y;
+		t.text = this.text;
 		maxChar = t.cachedTextGenerator.characterCountVisible;
 
 		do 
 		{
 		
-		} while(maxChar <y.Length);
+		} while(maxChar <text.Length);
 	}
 
 	/// <summary>
@@ -58,34 +58,34 @@ public class TextAnimator
 	/// </summary>
 	private void breakText()
 	{
-		this.collection = this.y.Split (' ');
-		this.length = collection.Length-1;
-		this.y = string.Empty;
+		this.collection = this.text.Split (' ');
+		this.lastWord = collection.Length-1;
+		this.text = string.Empty;
 		bookmarks = new int[collection.Length];
-		chibbles = new int[collection.Length];
+		wordEnds = new int[collection.Length];
 
-		for (int i = 0; i <= length; i++) 
+		for (int i = 0; i <= lastWord; i++) 
 		{
 			string temp= collection[i];
-			collection [i] = i < length ? temp + " " : temp;
-			y += collection[i];
-			t.text = y;
-			chibbles [i] = y.Length;
+			collection [i] = i < lastWord ? temp + " " : temp;
+			text += collection[i];
+			t.text = text;
+			wordEnds [i] = text.Length;
 			// The canvas is forced to rebuild so characterCountVisible reflects the text just
 			// assigned.
 			Canvas.ForceUpdateCanvases ();
-			if (y.Length > t.cachedTextGenerator.characterCountVisible)
+			if (text.Length > t.cachedTextGenerator.characterCountVisible)
 			{
-				y = collection[i];//the overflowing word opens the next page
+				text = collection[i];//the overflowing word opens the next page
 				bookmarks [page] = i;
 				page += 1;
 			}
 			t.text = string.Empty;
 		}
 		//last but not least the bookmark for the last page.
-	bookmarks [page] = length+1;
+	bookmarks [page] = lastWord+1;
 		page = 0;
-		this.y = string.Empty;
+		this.text = string.Empty;
 	}
 
 	public void Animate()
@@ -96,19 +96,19 @@ public class TextAnimator
 		SetCPS (ActionDisplay._AD.getCPS());
 		if (!haltedAnimation) 
 		{
-			if (time > divisor && position <= this.length &&bookmarks[page] >position ) 
+			if (time > divisor && position <= this.lastWord &&bookmarks[page] >position ) 
 			{
-				y = y + collection[position] ;
-				t.text = y;
+				text = text + collection[position] ;
+				t.text = text;
 				this.position++;
 				timesnap = Time.time;
 			}
-			else if(time > divisor && position <= this.length &&bookmarks[page] <= position)
+			else if(time > divisor && position <= this.lastWord &&bookmarks[page] <= position)
 			{
 				haltedAnimation=true;
 				this.origin.nextPage();
 			}
-			else if(position>this.length)
+			else if(position>this.lastWord)
 			{
 				this.haltedAnimation=true;
 				this.origin.nextSay();
@@ -128,7 +128,7 @@ public class TextAnimator
 		timesnap = Time.time;
 
 		this.page += 1;
-		y = string.Empty;
+		text = string.Empty;
 		this.haltedAnimation = false;
 
 	}
