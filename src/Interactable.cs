@@ -362,9 +362,6 @@ public class Interactable : MonoBehaviour {
 
 	void writeText(string say, string theName)
 	{
-		// cps is read but unused; writeText always resets to the default speed.
-		int cps = ActionDisplay._AD.getCPS();
-		
 		speed = false;
 		ActionDisplay._AD.defaultCPS ();
 

@@ -28,15 +28,15 @@ public class SLControl : MonoBehaviour {
 	/// </summary>
 	public void SaveScene()
 	{
-		Component[] interactables = GameObject.FindObjectsOfType<Interactable> ();
-		Component[] doors = GameObject.FindObjectsOfType<DoorControl> ();
+		Interactable[] interactables = GameObject.FindObjectsOfType<Interactable> ();
+		DoorControl[] doors = GameObject.FindObjectsOfType<DoorControl> ();
 
 		foreach (Interactable i in interactables) {
-			i.GetComponent<Interactable>().Save();
+			i.Save();
 		}
 
 		foreach (DoorControl d in doors) {
-			d.GetComponent<DoorControl>().Save();
+			d.Save();
 		}
 
 		SavePlayerStatus ();

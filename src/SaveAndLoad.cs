@@ -259,7 +259,7 @@ public class SaveAndLoad
 		// dd/MM/yyyy and the time in 24-hour form.
 		date = System.DateTime.Now.Date.ToString ("dd/MM/yyyy");
 		time=System.DateTime.Now.ToString("HH:mm:ss");
-		text = Application.loadedLevelName.ToString()+": "+date+" "+time;
+		text = Application.loadedLevelName+": "+date+" "+time;
 
 		save.savedGameData = gameData;
 		save.x = coords.x;

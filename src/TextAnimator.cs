@@ -66,8 +66,7 @@ public class TextAnimator
 
 		for (int i = 0; i <= lastWord; i++) 
 		{
-			string temp= collection[i];
-			collection [i] = i < lastWord ? temp + " " : temp;
+			collection [i] = i < lastWord ? collection[i] + " " : collection[i];
 			text += collection[i];
 			t.text = text;
 			wordEnds [i] = text.Length;
